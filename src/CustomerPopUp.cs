@@ -1,0 +1,21 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+
+public class CustomerPopUp : MonoBehaviour
+{
+    public TextMeshProUGUI _name;
+    public Image icon;
+    public TextMeshProUGUI requirements;
+
+    public void SetPopUpData(BurgerIcon customerIcon)
+    {
+        _name.text = customerIcon.burgerDetail.itemName;
+        icon.sprite = customerIcon.icon.sprite;
+
+        string requirementsCollation = "";
+        requirementsCollation += "Bread : " + customerIcon.bunProperties.bunSize.ToString() + "\nPatty : " + customerIcon.pattyProperties.pattySize.ToString() + "\nVeggie : " + customerIcon.veggieCheeseProperty.veggieSize.ToString();
+        
+        requirements.text = requirementsCollation;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DeleteIcon : MonoBehaviour
+{
+    public float deleteRevenuePercentage;
+    public ItemDetail deleteItemDetail;
+}
