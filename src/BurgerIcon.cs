@@ -275,7 +275,7 @@ public class PattyProperties
                 return GameManager.instance.xlPattyProperty.cost;
 
             case SizeProperty.L:
-                return GameManager.instance.lBunProperty.cost;
+                return GameManager.instance.lPattyProperty.cost;
 
             case SizeProperty.M:
                 return GameManager.instance.mPattyProperty.cost;
@@ -296,7 +296,7 @@ public class PattyProperties
                 return GameManager.instance.xlPattyProperty.resource;
 
             case SizeProperty.L:
-                return GameManager.instance.lBunProperty.resource;
+                return GameManager.instance.lPattyProperty.resource;
 
             case SizeProperty.M:
                 return GameManager.instance.mPattyProperty.resource;
@@ -330,13 +330,13 @@ public class VeggieCheeseProperties
                 return GameManager.instance.xlVeggieProperty.cost;
 
             case SizeProperty.L:
-                return GameManager.instance.xlVeggieProperty.cost;
+                return GameManager.instance.lVeggieProperty.cost;
 
             case SizeProperty.M:
-                return GameManager.instance.xlVeggieProperty.cost;
+                return GameManager.instance.mVeggieProperty.cost;
 
             case SizeProperty.S:
-                return GameManager.instance.xlVeggieProperty.cost;
+                return GameManager.instance.sVeggieProperty.cost;
 
             default:
                 return 0;
@@ -351,13 +351,13 @@ public class VeggieCheeseProperties
                 return GameManager.instance.xlVeggieProperty.resource;
 
             case SizeProperty.L:
-                return GameManager.instance.xlVeggieProperty.resource;
+                return GameManager.instance.lVeggieProperty.resource;
 
             case SizeProperty.M:
-                return GameManager.instance.xlVeggieProperty.resource;
+                return GameManager.instance.mVeggieProperty.resource;
 
             case SizeProperty.S:
-                return GameManager.instance.xlVeggieProperty.resource;
+                return GameManager.instance.sVeggieProperty.resource;
 
             default:
                 return 0;
