@@ -323,7 +323,9 @@ public class ShopManager : MonoBehaviour
     public void RestartGame()
     {
         // Undoes the slowed time scale set at game over, which would otherwise carry into the
-        // loaded scene.
+        // loaded scene. The shop stops first, so that its Update cannot slow time again before
+        // the load at the end of this frame.
+        enabled = false;
         Time.timeScale = 1;
         SceneManager.LoadScene("Menu");
     }
