@@ -163,6 +163,7 @@ namespace UnityEngine
             GameObject copy = new GameObject(original.name) { tag = original.tag };
             copy.SetActive(original.activeSelf);
             copy.transform.SetParent(parent);
+            map[original] = copy;
             foreach (Component component in original.components)
             {
                 map[component] = component is Transform ? copy.transform : Attach(copy, (Component)Activator.CreateInstance(component.GetType()));
