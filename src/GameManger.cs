@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
             ExecuteQTE();
         }
 
-        percentage = (totalStarsGained / totalCustomersServed);
+        percentage = totalCustomersServed > 0 ? (totalStarsGained / totalCustomersServed) : 0;
         rating.text = "Rating: " + percentage.ToString("0.0") + "/" + 3;
         customersServed.text = "Customers Served: " + (int)totalCustomersServed;
     }

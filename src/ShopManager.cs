@@ -36,6 +36,7 @@ public class ShopManager : MonoBehaviour
     [SerializeField] public Sprite happy, sad, poker;
     [SerializeField] public GameObject emoticon;
     [SerializeField] public Image emoticanImage;
+    private IEnumerator emoticonRoutine;
 
     public TextMeshProUGUI gameOverCondition;
     [SerializeField] public GameObject gameOverPage;
@@ -127,7 +128,12 @@ public class ShopManager : MonoBehaviour
 
         GameManager.instance.attributesManager.UpdateMoney(point);
 
-        StartCoroutine(SetEmoticon(global));
+        if (emoticonRoutine != null)
+        {
+            StopCoroutine(emoticonRoutine);
+        }
+        emoticonRoutine = SetEmoticon(global);
+        StartCoroutine(emoticonRoutine);
 
         iconToNull.SetToNull("Customer");
         iconToNull.currentCustomer.moveToPos = iconToNull.currentCustomer.initialPos;

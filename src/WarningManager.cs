@@ -11,11 +11,16 @@ using UnityEngine.SceneManagement;
 public class WarningManager : MonoBehaviour
 {
     public TextMeshProUGUI warningTxt;
+    private IEnumerator warningRoutine;
 
     public void SetWarning(string warning)
     {
-        StopCoroutine(SetWarningWithDelay(warning));
-        StartCoroutine(SetWarningWithDelay(warning));
+        if (warningRoutine != null)
+        {
+            StopCoroutine(warningRoutine);
+        }
+        warningRoutine = SetWarningWithDelay(warning);
+        StartCoroutine(warningRoutine);
     }
 
     IEnumerator SetWarningWithDelay(string warning)
