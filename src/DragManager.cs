@@ -210,17 +210,17 @@ public class DragManager : MonoBehaviour
             {
                 if (toFitAt.burgerDetail.kindOfSlot == "Customer" && !toFitAt.burgerDetail.isNull)
                 {
-                    CustomerRequirement toFitAtRequirement = new CustomerRequirement();
-                    toFitAtRequirement.bunSize = draggableItemIconRef.bunProperties.bunSize;
-                    toFitAtRequirement.pattySize = draggableItemIconRef.pattyProperties.pattySize;
-                    toFitAtRequirement.veggieSize = draggableItemIconRef.veggieCheeseProperty.veggieSize;
-
                     CustomerRequirement draggableRequirement = new CustomerRequirement();
-                    draggableRequirement.bunSize = toFitAt.bunProperties.bunSize;
-                    draggableRequirement.pattySize = toFitAt.pattyProperties.pattySize;
-                    draggableRequirement.veggieSize = toFitAt.veggieCheeseProperty.veggieSize;
+                    draggableRequirement.bunSize = draggableItemIconRef.bunProperties.bunSize;
+                    draggableRequirement.pattySize = draggableItemIconRef.pattyProperties.pattySize;
+                    draggableRequirement.veggieSize = draggableItemIconRef.veggieCheeseProperty.veggieSize;
 
-                    ShopManager.instance.CompareRequirements(draggableRequirement, toFitAtRequirement, draggableItemIconRef.totalCost,toFitAt);
+                    CustomerRequirement toFitAtRequirement = new CustomerRequirement();
+                    toFitAtRequirement.bunSize = toFitAt.bunProperties.bunSize;
+                    toFitAtRequirement.pattySize = toFitAt.pattyProperties.pattySize;
+                    toFitAtRequirement.veggieSize = toFitAt.veggieCheeseProperty.veggieSize;
+
+                    ShopManager.instance.CompareRequirements(toFitAtRequirement, draggableRequirement, draggableItemIconRef.totalCost,toFitAt);
                     draggableItemIconRef.SetToNull("Tray");
                     return true;
                 }

@@ -233,10 +233,10 @@ public class GameManager : MonoBehaviour
             CommonDataManager.instance.warningManager.SetWarning("Not enough Resources");
             return;
         }
-        bool checkCondition;
-        CreateBurger(out checkCondition);
+        bool isTrayFull;
+        CreateBurger(out isTrayFull);
 
-        if (checkCondition)
+        if (isTrayFull)
         {
             CommonDataManager.instance.warningManager.gameObject.SetActive(true);
             CommonDataManager.instance.warningManager.SetWarning("Tray is full,try deleting or serving to Customer to cook");
@@ -263,9 +263,9 @@ public class GameManager : MonoBehaviour
 
         return true;
     }
-    public void CreateBurger(out bool checkCondition)
+    public void CreateBurger(out bool isTrayFull)
     {
-        checkCondition = false;
+        isTrayFull = false;
 
         int trayIndex = GetTrayIndexNumber();
 
@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            checkCondition = true;
+            isTrayFull = true;
         }
     }
 

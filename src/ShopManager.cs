@@ -31,7 +31,7 @@ public class ShopManager : MonoBehaviour
     /// Starts at 10 so that, with an intervalTime of 10 or less, the first customer spawns on the
     /// very first frame.
     /// </summary>
-    private float currentWaitTimeOf = 10f;
+    private float currentWaitTime = 10f;
 
     [SerializeField] public Sprite happy, sad, poker;
     [SerializeField] public GameObject emoticon;
@@ -73,7 +73,7 @@ public class ShopManager : MonoBehaviour
         SpawnCustomers();
     }
 
-    public void AddInfoToIcons(CustomerRequirement requireMent, string _name, Sprite _icon, Customer customer)
+    public void AddInfoToIcons(CustomerRequirement requirement, string _name, Sprite _icon, Customer customer)
     {
         int index = GetIconIndex();
         // With no free icon the order is dropped and the customer gets no icon.
@@ -82,9 +82,9 @@ public class ShopManager : MonoBehaviour
             return;
         }
         BurgerIcon selectedIcon = customerIcons[index];
-        selectedIcon.bunProperties.bunSize = requireMent.bunSize;
-        selectedIcon.pattyProperties.pattySize = requireMent.pattySize;
-        selectedIcon.veggieCheeseProperty.veggieSize = requireMent.veggieSize;
+        selectedIcon.bunProperties.bunSize = requirement.bunSize;
+        selectedIcon.pattyProperties.pattySize = requirement.pattySize;
+        selectedIcon.veggieCheeseProperty.veggieSize = requirement.veggieSize;
         selectedIcon.icon.sprite = _icon;
         selectedIcon.burgerDetail.isNull = false;
         selectedIcon.burgerDetail.kindOfSlot = "Customer";
@@ -122,7 +122,7 @@ public class ShopManager : MonoBehaviour
 
         // Keeps the whole-number match count (0 to 3) for the emoticon and the star total, before
         // point is turned into money.
-        int global = (int)point;
+        int stars = (int)point;
 
         point = (int)((point * actualCost) / (float)3);
 
@@ -132,7 +132,7 @@ public class ShopManager : MonoBehaviour
         {
             StopCoroutine(emoticonRoutine);
         }
-        emoticonRoutine = SetEmoticon(global);
+        emoticonRoutine = SetEmoticon(stars);
         StartCoroutine(emoticonRoutine);
 
         iconToNull.SetToNull("Customer");
@@ -141,7 +141,7 @@ public class ShopManager : MonoBehaviour
         iconToNull.currentCustomer.boughtBurger = true;
 
         GameManager.instance.totalCustomersServed++;
-        GameManager.instance.totalStarsGained += global;
+        GameManager.instance.totalStarsGained += stars;
 
         // Must run before currentCustomer is cleared below, because the spot index is read through
         // it.
@@ -286,9 +286,9 @@ public class ShopManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        currentWaitTimeOf += Time.deltaTime;
+        currentWaitTime += Time.deltaTime;
 
-        if (currentWaitTimeOf >= intervalTime)
+        if (currentWaitTime >= intervalTime)
         {
             SpawnCustomerCall();
 
@@ -304,7 +304,7 @@ public class ShopManager : MonoBehaviour
 
             else
             {
-                currentWaitTimeOf = 0f;
+                currentWaitTime = 0f;
             }
         }
 
@@ -315,7 +315,7 @@ public class ShopManager : MonoBehaviour
 
             // Counts down whole seconds to the next interval. For example, with intervalTime 5 and
             // 2.7 s elapsed it shows 5 - 2 = 3.
-            gameOverCondition.text = "Customers full,Game Overs in: " + (intervalTime - (int)currentWaitTimeOf);
+            gameOverCondition.text = "Customers full,Game Overs in: " + (intervalTime - (int)currentWaitTime);
         }
         else
         {
