@@ -86,11 +86,9 @@ public class BurgerIcon : MonoBehaviour
 
     void PositionPopUp(Vector3 offset)
     {
-        Vector3 positionOffset = offset;
-
         if(burgerDetail.kindOfSlot == "Tray")
         {
-            CommonDataManager.instance.burgerPopUp.GetComponent<RectTransform>().anchoredPosition = new Vector3(1920 * positionOffset.x, 1080 * positionOffset.y, 0);
+            CommonDataManager.instance.burgerPopUp.GetComponent<RectTransform>().anchoredPosition = new Vector3(1920 * offset.x, 1080 * offset.y, 0);
 
             if (CommonDataManager.instance.burgerPopUp.transform.localPosition.z != 0)
             {
@@ -100,7 +98,7 @@ public class BurgerIcon : MonoBehaviour
 
         if(burgerDetail.kindOfSlot == "Delete")
         {
-            CommonDataManager.instance.infoPopUp.GetComponent<RectTransform>().anchoredPosition = new Vector3(1920 * positionOffset.x, 1080 * positionOffset.y, 0);
+            CommonDataManager.instance.infoPopUp.GetComponent<RectTransform>().anchoredPosition = new Vector3(1920 * offset.x, 1080 * offset.y, 0);
             
             if (CommonDataManager.instance.infoPopUp.transform.localPosition.z != 0)
             {
@@ -110,7 +108,7 @@ public class BurgerIcon : MonoBehaviour
 
         if(burgerDetail.kindOfSlot == "Customer")
         {
-            CommonDataManager.instance.customerPopUp.GetComponent<RectTransform>().anchoredPosition = new Vector3(1920 * positionOffset.x, 1080 * positionOffset.y, 0);
+            CommonDataManager.instance.customerPopUp.GetComponent<RectTransform>().anchoredPosition = new Vector3(1920 * offset.x, 1080 * offset.y, 0);
 
             if (CommonDataManager.instance.customerPopUp.transform.localPosition.z != 0)
             {

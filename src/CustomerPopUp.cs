@@ -13,9 +13,6 @@ public class CustomerPopUp : MonoBehaviour
         _name.text = customerIcon.burgerDetail.itemName;
         icon.sprite = customerIcon.icon.sprite;
 
-        string requirementsCollation = "";
-        requirementsCollation += "Bread : " + customerIcon.bunProperties.bunSize.ToString() + "\nPatty : " + customerIcon.pattyProperties.pattySize.ToString() + "\nVeggie : " + customerIcon.veggieCheeseProperty.veggieSize.ToString();
-        
-        requirements.text = requirementsCollation;
+        requirements.text = "Bread : " + customerIcon.bunProperties.bunSize.ToString() + "\nPatty : " + customerIcon.pattyProperties.pattySize.ToString() + "\nVeggie : " + customerIcon.veggieCheeseProperty.veggieSize.ToString();
     }
 }

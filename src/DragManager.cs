@@ -25,8 +25,6 @@ public class DragManager : MonoBehaviour
     private Vector3 clickPosition;
     private bool shouldBeNull;
     private string lastHitName;
-    private Vector3 defaultDragScale;
-    private Vector3 defaultOffset;
 
     public GameObject lastHitObj;
     public bool isDragging;
@@ -116,7 +114,6 @@ public class DragManager : MonoBehaviour
                             if (draggableItemIconRef.burgerDetail.isNull || string.IsNullOrEmpty(draggableItemIconRef.burgerDetail.itemName)) { return; }
 
                             draggableItemIcon.id = draggableItemIconRef.id;
-                            ItemDetail detail = draggableItemIconRef.burgerDetail;
 
                             draggableItemIcon.SetItemDetail(draggableItemIconRef);
 

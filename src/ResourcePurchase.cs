@@ -55,8 +55,7 @@ public class ResourcePurchase : MonoBehaviour
         {
             purchasePopUpRect = purchasePopUp.GetComponent<RectTransform>();
         }
-        Vector3 position = offset;
-        purchasePopUpRect.anchoredPosition = new Vector3(1920 * position.x, 1080 * position.y, 0f);
+        purchasePopUpRect.anchoredPosition = new Vector3(1920 * offset.x, 1080 * offset.y, 0f);
         if (purchasePopUp.transform.localPosition.z != 0f)
         {
             purchasePopUp.transform.localPosition = new Vector3(purchasePopUp.transform.localPosition.x, purchasePopUp.transform.localPosition.y, 0);

@@ -12,7 +12,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static GameManager;
 
 public class ShopManager : MonoBehaviour
 {
@@ -124,7 +123,7 @@ public class ShopManager : MonoBehaviour
         // point is turned into money.
         int stars = (int)point;
 
-        point = (int)((point * actualCost) / (float)3);
+        point = (int)((point * actualCost) / 3);
 
         GameManager.instance.attributesManager.UpdateMoney(point);
 
